@@ -1,7 +1,5 @@
-using FFImageLoading.Maui;
 using QuaneTor.Services;
 using Microsoft.Maui.Storage;
-using static QuaneTor.Services.Ws.Method;
 
 namespace QuaneTor;
 

@@ -4,7 +4,6 @@ using QuaneTor.Pages.ArtikelPromosi;
 using System.CodeDom.Compiler;
 using System.Collections;
 using System.Text.Json;
-using static QuaneTor.Utils.Utils;
 
 namespace QuaneTor.Custom;
 

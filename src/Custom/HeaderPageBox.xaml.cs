@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Microsoft.Maui.Layouts;
-using QuaneTor.Model;
 
 namespace QuaneTor.Custom;
 

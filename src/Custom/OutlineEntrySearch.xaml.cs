@@ -1,4 +1,3 @@
-using QuaneTor.Utils;
 using Microsoft.Maui.Graphics.Text;
 
 namespace QuaneTor.Custom;

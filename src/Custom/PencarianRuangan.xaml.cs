@@ -2,7 +2,6 @@ using The49.Maui.BottomSheet;
 using QuaneTor.Services;
 using QuaneTor.Models;
 using QuaneTor.Helpers;
-using QuaneTor.Styles;
 using Microsoft.Maui.Controls.Shapes;
 
 namespace QuaneTor.Custom;

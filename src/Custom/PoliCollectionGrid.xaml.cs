@@ -1,7 +1,5 @@
 using System.Collections;
 using QuaneTor.Models;
-using QuaneTor.Pages.Artikel;
-using QuaneTor.Pages.Artikel.Detail_artikel;
 
 namespace QuaneTor.Custom;
 

@@ -1,4 +1,3 @@
-using QuaneTor.HalamanPelaporan;
 using QuaneTor.Models;
 using System.Collections.ObjectModel;
 
@@ -10,12 +9,11 @@ public partial class HalamanPelaporanPage : ContentPage
 
     public string isipesan { get; set; }
 
-    public HalamanPelaporanPage()
+    // Dipanggil dari konstruktor, setelah InitializeComponent.
+    private void SiapkanTemplatePesan()
     {
-        // Must run first, because it assigns the named CarouselView field used below.
-        InitializeComponent();
         // Each item shows its message text
-        CarouselView.ItemTemplate = new DataTemplate(() =>
+        daftarinformasi.ItemTemplate = new DataTemplate(() =>
         {
             var label = new Label
             {
@@ -24,7 +22,7 @@ public partial class HalamanPelaporanPage : ContentPage
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 HorizontalOptions = LayoutOptions.StartAndExpand
             };
-            // Inside the template the path resolves against each PelaporanDataModel item, not this
+            // Inside the template the path resolves against each PesanPelaporanModels item, not this
             // page's isipesan property.
             label.SetBinding(Label.TextProperty, new Binding("isipesan"));
             return label;

@@ -25,6 +25,11 @@ public partial class HalamanPelaporanPage : ContentPage
 	public HalamanPelaporanPage()
 	{
 		InitializeComponent();
+		// The XAML already hides this panel; setting it here too keeps the form closed on first
+		// display.
+		panel_pelaporan.IsVisible = false;
+		SiapkanTemplatePesan();
+		list_berkas.ItemTemplate = new DataTemplate(LoadDataTemplate);
 		this.Appearing += HalamanPelaporanPage_Appearing;
     }
 

@@ -1,5 +1,3 @@
-using QuaneTor.Model;
-using QuaneTor.Service;
 
 namespace QuaneTor.Pages;
 

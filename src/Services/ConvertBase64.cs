@@ -377,7 +377,7 @@ public static class ConvertBase64
 						var dat = cek.Content as DatePicker;
 						if (dat != null)
 						{
-							hasil = dat.Date;
+							hasil = dat.Date ?? hasil;
 						}
 					}
 				}

@@ -543,6 +543,15 @@ namespace QuaneTor.Services
             return await Task.FromResult(hasil);
         }
 
+        /// <summary>
+        /// Menyimpan pengaduan (dipakai UploadDanSimpan); true bila server membalas.
+        /// </summary>
+        public async Task<bool> simpanPengaduan(object param)
+        {
+            var json = await _client.PostDataAsync($"wbbm/SimpanLaporan", param);
+            return !string.IsNullOrEmpty(json);
+        }
+
         public async Task<bool> UploadDokumenZi(List<BerkasPendukungModelsFull> sources, string _noaduan)
         {
             var hasil = false;

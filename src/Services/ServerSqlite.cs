@@ -81,7 +81,8 @@ namespace QuaneTor.Services
             SaveData(new ServerAkses()
             {
                 Nama = "Operasional",
-                Server = @"https://dev-ro.hospital.example/api/",
+                // API_SERVER_URL (bila diisi) menggantikan alamat server operasional.
+                Server = Environment.GetEnvironmentVariable("API_SERVER_URL") ?? @"https://dev-ro.hospital.example/api/",
                 IsAktif = true
             });
             SaveData(new ServerAkses()

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using Microsoft.Maui.Graphics;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls.Shapes;
-using CommunityToolkit.Maui.Core.Extensions;
 
 namespace QuaneTor.Custom.Control;
 

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Maui.Core.Platform;
 using System.Linq;
 using System.Text.Json;
-using FFImageLoading.Helpers.Exif;
 namespace QuaneTor.Pages.ArtikelPromosi;
 
 public partial class Listartikelpage : ContentPage
@@ -195,7 +194,7 @@ public partial class Listartikelpage : ContentPage
 	{
 		try
 		{
-			List<ArtikelKesehatan> itemdata = await _services.DaftarArtikelHeadline(number: 10, tagoff: "t");
+			List<ArtikelKesehatan> itemdata = await _services.DaftarArtikelHeadline(jmldata: 10, kategori: "t");
 			layout_headline.Children.Add(new CarouselHeadlineWithIndicator(){ItemDataSource = itemdata});
 		}
 		catch (Exception ex)
@@ -220,7 +219,7 @@ public partial class Listartikelpage : ContentPage
 			}
 			else
 			{
-				itemdata = await _services.DaftarArtikel(number: 10, tagoff: "t");
+				itemdata = await _services.DaftarArtikel(jmldata: 10, kategori: "t");
 			}
 			AddContentToLayout(layout_content, new ArtikelCollectionList() { ItemDataSource = itemdata });
 		}
@@ -234,7 +233,7 @@ public partial class Listartikelpage : ContentPage
 	{
 		try
 		{
-			var itemdata = await _services.DaftarPromkesHeadline(number: 10, tagoff: "t");
+			var itemdata = await _services.DaftarPromkesHeadline(jmldata: 10, kategori: "t");
 			// Of up to 10 headline items, only the 2 with the latest akhir_aktif are shown, newest
 			// first.
 			var headlineditem = itemdata.OrderByDescending(x => x.akhir_aktif).Take(2).ToList() as List<ArtikelKesehatan>;
@@ -270,7 +269,7 @@ public partial class Listartikelpage : ContentPage
 				}
 				
 			}else{
-				itemdata = await _services.DaftarPromkes(number: 10, tagoff: "t");
+				itemdata = await _services.DaftarPromkes(jmldata: 10, kategori: "t");
 			}
 
 			AddContentToLayout(layout_content, new ArtikelCollectionList() { ItemDataSource = itemdata });
@@ -285,7 +284,7 @@ public partial class Listartikelpage : ContentPage
 	{
 		try
 		{
-			List<ArtikelKesehatan> itemdata = await _services.DaftarEdukasiHeadline(number: 10, tagoff: "t");
+			List<ArtikelKesehatan> itemdata = await _services.DaftarEdukasiHeadline(jmldata: 10, kategori: "t");
 			AddContentToLayout(layout_headline, new CarouselHeadlineWithIndicator(){ItemDataSource = itemdata});
 		}
 		catch (Exception ex)
@@ -316,7 +315,7 @@ public partial class Listartikelpage : ContentPage
 				}
 				
 			}else{
-				itemdata = await _services.Daftaredukasi(number: 10, tagoff: "t");
+				itemdata = await _services.Daftaredukasi(jmldata: 10, kategori: "t");
 			}
 
 			AddContentToLayout(layout_content, new ArtikelCollectionGrid() { ItemDataSource = itemdata });

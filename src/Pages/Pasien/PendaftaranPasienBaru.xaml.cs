@@ -1,4 +1,3 @@
-using QuaneTor.Helper;
 using System.Diagnostics.Tracing;
 
 namespace QuaneTor.Pages.Pasien;
