@@ -69,5 +69,6 @@ public partial class AppShell : Shell
         Routing.RegisterRoute("Daftarpolidokterpage", typeof(Pages.Daftarpolidokterpage));
         Routing.RegisterRoute("Detailartikelpage", typeof(Pages.ArtikelPromosi.Detailartikelpage));
         Routing.RegisterRoute("Listartikelpage", typeof(Pages.ArtikelPromosi.Listartikelpage));
+        Routing.RegisterRoute("GantiServerPage", typeof(Custom.GantiServerPage));
     }
 }

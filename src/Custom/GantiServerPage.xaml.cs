@@ -32,6 +32,8 @@ public partial class GantiServerPage : ContentPage
                 {
                     item.IsAktif = true;
                 }
+                // Disimpan ke SQLite, karena ServerName membaca server aktif dari sana.
+                App.SQLiteServer.UpdateData(item);
             }
            
         }

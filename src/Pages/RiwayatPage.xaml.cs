@@ -47,8 +47,12 @@ public partial class RiwayatPage : ContentPage
         public string nama { get; set; } = string.Empty;
     }
 
-    private void daftarmenu_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    private async void daftarmenu_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-
+        // kode "online" membuka riwayat reservasi, selainnya riwayat berobat
+        if (e.CurrentSelection.FirstOrDefault() is Menunya menu)
+        {
+            await Shell.Current.GoToAsync(menu.kode == "online" ? "RiwayatReservasiPage" : "RiwayatBerobatPage");
+        }
     }
 }
