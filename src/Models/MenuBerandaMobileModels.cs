@@ -1,0 +1,8 @@
+namespace QuaneTor.Models;
+
+/// <summary>
+/// menu laman utama mobile; belum ada field yang dibaca aplikasi
+/// </summary>
+public class MenuBerandaMobileModels
+{
+}

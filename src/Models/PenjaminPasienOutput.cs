@@ -1,0 +1,9 @@
+namespace QuaneTor.Models;
+
+/// <summary>
+/// penjamin (perusahaan asuransi) pasien
+/// </summary>
+public class PenjaminPasienOutput
+{
+    public string namaPenjamin { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace QuaneTor.Models;
+
+/// <summary>
+/// hasil pendaftaran pasien
+/// </summary>
+public class RegistrasiOutput
+{
+    public string kodeBooking { get; set; }
+}
