@@ -39,9 +39,9 @@ public partial class CarouselListWithIndicator : CollectionView
 			{
 				if (frame.Content is Grid grid) kategori = grid.ClassId;
 			}
-			else if (frame.Content is Image img)
+			else if (frame.Content is FFImageLoading.Maui.CachedImage img)
 			{
-				if (img is Image img1)
+				if (img is FFImageLoading.Maui.CachedImage img1)
 				{
 					kategori = img1.ClassId;
 					bool status = ValidasiInput.CompareOrdinalString(kategori, "promosi");
@@ -53,9 +53,9 @@ public partial class CarouselListWithIndicator : CollectionView
 			if (!string.IsNullOrEmpty(idartikel) && !string.IsNullOrEmpty(kategori))
 			{
 
-				// The service request runs off the UI thread so the tap handler returns without
-				// waiting for it.
-				Task.Run(async () =>
+				// The request is queued on the main thread so the tap handler returns without waiting
+				// for it, and the detail page is pushed from the main thread.
+				MainThread.InvokeOnMainThreadAsync(async () =>
 				{
 					ArikelPromosiServices services = new ArikelPromosiServices();
 					ArtikelKesehatan detailArtikel = await services.Detailartikel(idartikel, kategori);
