@@ -15,6 +15,7 @@ public sealed partial class Phone
     {
         public object? Template;
         public Dictionary<object, View> Views = new(ReferenceEqualityComparer.Instance);
+        public bool Hooked;
     }
 
     sealed record ItemInfo(Element List, object Item);
@@ -145,6 +146,12 @@ public sealed partial class Phone
         catch (InvalidOperationException) { return result; } // changed while reading
 
         var cache = itemCaches.GetOrCreateValue(list);
+        if (!cache.Hooked)
+        {
+            // a new ItemsSource (even the same list set again) makes the renderer bind fresh item views
+            cache.Hooked = true;
+            list.PropertyChanged += (_, e) => { if (e.PropertyName == "ItemsSource") cache.Views.Clear(); };
+        }
         if (!ReferenceEquals(cache.Template, template))
         {
             cache.Views.Clear();
