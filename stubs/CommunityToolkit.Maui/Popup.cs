@@ -25,6 +25,10 @@ public class Popup : ContentView
         set => SetValue(CanBeDismissedByTappingOutsideOfPopupProperty, value);
     }
 
+    /// <summary>The real popup is its own window (and has no IsEnabled), so a disabled page under it
+    /// does not disable its content.</summary>
+    protected override bool IsEnabledCore => true;
+
     /// <summary>Popups currently shown, in opening order (a snapshot).</summary>
     public static IReadOnlyList<Popup> OpenPopups
     {
