@@ -57,7 +57,7 @@ public sealed partial class Phone
     readonly List<string> alertLog = new();
     readonly List<Exception> crashes = new();
     int httpInFlight;
-    ActivityListener? httpListener;
+    HttpWatch? httpWatch;
 
     Phone(PhoneOptions options, UiThread ui, PlatformServices services)
     {
@@ -239,16 +239,25 @@ public sealed partial class Phone
         Settle();
     }
 
-    void WatchHttp()
+    // HttpClient's own events: RequestStop comes only once the response body has been read (or the
+    // request failed), so a request counts as in flight until the app's await can go on.
+    void WatchHttp() => httpWatch = new HttpWatch(this);
+
+    sealed class HttpWatch(Phone phone) : System.Diagnostics.Tracing.EventListener
     {
-        httpListener = new ActivityListener
+        protected override void OnEventSourceCreated(System.Diagnostics.Tracing.EventSource source)
         {
-            ShouldListenTo = source => source.Name == "System.Net.Http",
-            Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
-            ActivityStarted = _ => { Interlocked.Increment(ref httpInFlight); Ui.Touch(); },
-            ActivityStopped = _ => { Interlocked.Decrement(ref httpInFlight); Ui.Touch(); },
-        };
-        ActivitySource.AddActivityListener(httpListener);
+            if (source.Name == "System.Net.Http")
+                EnableEvents(source, System.Diagnostics.Tracing.EventLevel.Informational);
+        }
+
+        protected override void OnEventWritten(System.Diagnostics.Tracing.EventWrittenEventArgs e)
+        {
+            if (e.EventName == "RequestStart") Interlocked.Increment(ref phone.httpInFlight);
+            else if (e.EventName == "RequestStop") Interlocked.Decrement(ref phone.httpInFlight);
+            else return;
+            phone.Ui.Touch();
+        }
     }
 
     // ---------------------------------------------------------------- output
