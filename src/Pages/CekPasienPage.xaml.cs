@@ -62,6 +62,10 @@ public partial class CekPasienPage : ContentPage
                     inputan_nama_penjamin = entry;
                     inputan_nama_penjamin.TextChanged -= TbNamaPerusahaan_TextChanged;
                     inputan_nama_penjamin.TextChanged += TbNamaPerusahaan_TextChanged;
+                    // The OutlineEntry grid itself never takes focus, so the entry's focus is
+                    // handed on to the same handler that opens the insurer list.
+                    inputan_nama_penjamin.Focused -= TbNamaPerusahaanOnFocus;
+                    inputan_nama_penjamin.Focused += TbNamaPerusahaanOnFocus;
                 }
             }
         }
