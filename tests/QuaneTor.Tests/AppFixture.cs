@@ -42,6 +42,9 @@ public sealed class AppFixture : IDisposable
 
     public Phone Phone { get; }
 
+    /// <summary>The replacement server's in-memory data (seed, settings, bookings, logs, e-mails).</summary>
+    public Store Store => server.Services.GetRequiredService<Store>();
+
     /// <summary>The page shown once the app had started and settled, and the screen then.</summary>
     public Microsoft.Maui.Controls.Page? StartPage { get; }
     public string StartScreen { get; }
