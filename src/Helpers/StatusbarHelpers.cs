@@ -1,3 +1,6 @@
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Maui.Core.Platform;
+
 namespace QuaneTor.Helpers;
 
 /// <summary>
@@ -10,7 +13,7 @@ public static class StatusbarHelpers
     /// </summary>
     public static void StatusbarColor(ContentPage page, Color color, bool StatusBarStyleProp = true)
     {
-        // There is no phone status bar in this build, and no caller reads anything back, so this
-        // does nothing.
+        StatusBar.SetColor(color);
+        StatusBar.SetStyle(StatusBarStyleProp ? StatusBarStyle.LightContent : StatusBarStyle.DarkContent);
     }
 }
