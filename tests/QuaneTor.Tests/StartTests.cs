@@ -26,14 +26,14 @@ public sealed class StartTests(AppFixture app)
         Assert.Empty(app.StartCrashes);
     }
 
-    /// <summary>Every page and ContentView of the app that has a public parameterless constructor constructs.</summary>
+    /// <summary>Every page and control of the app that has a public parameterless constructor constructs.</summary>
     [Fact]
-    public void Every_page_and_content_view_constructs()
+    public void Every_page_and_control_constructs()
     {
         var types = typeof(QuaneTor.App).Assembly.GetTypes()
             .Where(t => t.Namespace?.StartsWith("QuaneTor", StringComparison.Ordinal) == true
                         && !t.IsAbstract && !t.ContainsGenericParameters
-                        && (typeof(Page).IsAssignableFrom(t) || typeof(ContentView).IsAssignableFrom(t))
+                        && typeof(Element).IsAssignableFrom(t) && !typeof(Application).IsAssignableFrom(t) && !typeof(Shell).IsAssignableFrom(t)
                         && t.GetConstructor(Type.EmptyTypes) is { IsPublic: true })
             .OrderBy(t => t.FullName)
             .ToList();
