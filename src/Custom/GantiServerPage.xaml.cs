@@ -21,10 +21,6 @@ public partial class GantiServerPage : ContentPage
     private void CheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         var checkbox = sender as CheckBox;
-        // Saat daftar di-binding ulang, CheckedChanged ikut terpanggil sebelum ClassId terisi;
-        // itu bukan pilihan pengguna, jadi diabaikan.
-        if (string.IsNullOrEmpty(checkbox?.ClassId))
-            return;
         if (checkbox != null)
         {
             // Every server is reset before matching on ClassId, so only servers whose Server
