@@ -8,9 +8,9 @@ public partial class FrameInformasi : ContentView
 	public FrameInformasi()
 	{
 		InitializeComponent();
-		// Runs on a thread-pool thread, so colInfo.ItemsSource is assigned off the UI thread;
+		// Runs on the main thread, so colInfo.ItemsSource is assigned on the UI thread;
 		// exceptions rethrown here are never observed by the constructor.
-		Task.Run(() => LoadInformasiHeadline());
+		MainThread.InvokeOnMainThreadAsync(LoadInformasiHeadline);
 	}
 	private readonly ReservasiServices _services = new ReservasiServices();
 

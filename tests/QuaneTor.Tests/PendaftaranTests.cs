@@ -46,6 +46,23 @@ public sealed class PendaftaranTests(AppFixture app)
         Assert.Equal("Asuransi Perusahaan", KelompokPasienModels.namaPerusahaan.Trim());
     }
 
+    /// <summary>J11: the announcements frame fills its list, on the UI thread.</summary>
+    [Fact]
+    public void J11_the_announcements_frame_fills_its_list_on_the_UI_thread()
+    {
+        var onUi = new List<bool>();
+        var list = P.OnUi(() =>
+        {
+            var col = new QuaneTor.Custom.FrameInformasi().FindByName<CollectionView>("colInfo");
+            col.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(ItemsView.ItemsSource)) lock (onUi) onUi.Add(P.Ui.IsCurrent); };
+            return col;
+        });
+        WaitFor(() => P.OnUi(() => list.ItemsSource) is List<PengumumanModels>, "the announcements");
+        Assert.Equal(S.Seed.pengumuman.Where(p => p.tipePesan < 90).Select(p => p.isiPengumuman),
+            P.OnUi(() => ((List<PengumumanModels>)list.ItemsSource).Select(p => p.isiPengumuman).ToList()));
+        lock (onUi) Assert.All(onUi, Assert.True);
+    }
+
     /// <summary>J12: the month picker, the loading popup, the IKS insurer list (focus, filter, choice), the server's
     /// message for an unknown patient, and a known patient opening KonfirmasiPendaftaranPage.</summary>
     [Fact]
