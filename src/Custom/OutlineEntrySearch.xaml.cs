@@ -118,11 +118,11 @@ public partial class OutlineEntrySearch : Grid
         frame_caption.IsVisible = IsVisibleTitle;
         frame_caption.TranslateTo(10, -18, 80, Easing.Linear);
         label_placeholder.FontSize = 12;
-        // Only the required case turns the caption red. Nothing shown turns it back.
+        // Only the required case turns the caption red and marks it " *". Nothing shown turns it back.
         if (IsRequired)
         {
             label_placeholder.TextColor = Colors.Red;
-            TextEntry = TextEntry + TextEntry + " *";
+            label_placeholder.Text = PlaceholderEntry + " *";
         }
     }
 

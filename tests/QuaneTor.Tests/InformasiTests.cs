@@ -61,6 +61,22 @@ public sealed class InformasiTests(AppFixture app)
         Assert.Empty(Phone.Crashes);
     }
 
+    /// <summary>J7: a required search field keeps the typed text; only its caption gains " *", once.</summary>
+    [Fact]
+    public void J7_a_required_search_field_keeps_its_text_and_marks_its_caption_once()
+    {
+        Phone.Home();
+        Phone.Tap("Info Dokter");
+        var cari = Phone.OnUi(() => Phone.TopPage!.FindByName<QuaneTor.Custom.OutlineEntrySearch>("input_cari_poli"));
+        Phone.OnUi(() => cari.IsRequired = true);
+        Phone.Type("Cari Poliklinik", "anak");
+        var screen = Phone.Type("Cari Poliklinik", "anak");
+        Assert.Equal("anak", Phone.OnUi(() => cari.TextEntry));
+        Assert.Contains("Poli Anak", screen);
+        Assert.Contains("Cari Poliklinik *", screen);
+        Assert.DoesNotContain("* *", screen);
+    }
+
     /// <summary>J8: the phone icon opens the contacts; a tap copies the contact and shows the toast.</summary>
     [Fact]
     public void J8_a_tapped_contact_is_copied_with_a_toast()
