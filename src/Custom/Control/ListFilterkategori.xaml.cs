@@ -35,37 +35,40 @@ public partial class ListFilterkategori : VerticalStackLayout
     public static readonly BindableProperty ListKategoriProperty = BindableProperty.Create(
     nameof(ListKategori),
     typeof(List<KategoriberitapromkesModels>),
-    typeof(ListFilterkategori));
+    typeof(ListFilterkategori),
+    propertyChanged: (bindable, oldValue, newValue) =>
+        ((ListFilterkategori)bindable).ListKategoriChanged((List<KategoriberitapromkesModels>)newValue));
     public List<KategoriberitapromkesModels> ListKategori
     {
         get { return (List<KategoriberitapromkesModels>)GetValue(ListKategoriProperty); }
-        // The getter reads the stored value, but the load steps only run through this setter;
-        // assigning from XAML bindings may call SetValue directly and skip them.
-        set
+        set { SetValue(ListKategoriProperty, value); }
+    }
+
+    // The load steps run on every change of ListKategori, through the setter or a XAML binding's
+    // SetValue alike.
+    private void ListKategoriChanged(List<KategoriberitapromkesModels> value)
+    {
+        // A null list loads nothing.
+        if (value != null)
         {
-            SetValue(ListKategoriProperty, value);
-            // A null list stores null and loads nothing.
-            if (value != null)
+            // ContentType is read at assignment time, so it must be set before ListKategori;
+            // any value other than "promosi" or "edukasi", including null, loads both.
+            switch (ContentType)
             {
-                // ContentType is read at assignment time, so it must be set before ListKategori;
-                // any value other than "promosi" or "edukasi", including null, loads both.
-                switch (ContentType)
-                {
-                    case "promosi":
-                        Loadkategoripromosi();
-                        break;
+                case "promosi":
+                    Loadkategoripromosi();
+                    break;
 
-                    case "edukasi":
-                        Loadkategoriedukasi();
-                        break;
+                case "edukasi":
+                    Loadkategoriedukasi();
+                    break;
 
-                    default:
-                        Loadkategoriedukasi();
-                        Loadkategoripromosi();
-                        break;
-                }
-                InitializePencarian();
+                default:
+                    Loadkategoriedukasi();
+                    Loadkategoripromosi();
+                    break;
             }
+            InitializePencarian();
         }
     }
 
