@@ -9,7 +9,7 @@ public partial class BackButtonBorderless : Grid
     public static readonly BindableProperty JudulHalamanProperty = BindableProperty.Create(
        nameof(JudulHalaman),
        typeof(string),
-       typeof(HeaderPageBox),
+       typeof(BackButtonBorderless),
        string.Empty,
        BindingMode.TwoWay);
 
@@ -19,7 +19,7 @@ public partial class BackButtonBorderless : Grid
     public static readonly BindableProperty WarnaBackgroundProperty = BindableProperty.Create(
          nameof(WarnaBackground),
          typeof(Color),
-         typeof(HeaderPageBox),
+         typeof(BackButtonBorderless),
          Colors.Black,
          BindingMode.TwoWay);
     public BackButtonBorderless()

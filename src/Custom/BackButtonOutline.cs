@@ -9,7 +9,7 @@ public partial class BackButtonOutline : Grid
     public static readonly BindableProperty TitleProperty = BindableProperty.Create(
         nameof(TitlePage),
         typeof(string),
-        typeof(HeaderPageBox),
+        typeof(BackButtonOutline),
         string.Empty,
         BindingMode.TwoWay);
 

@@ -6,7 +6,7 @@ public partial class EmptyCollection : VerticalStackLayout
     /// The label binds to Title, so an unset Title shows this default message.
     /// </summary>
     public static readonly BindableProperty TitleProperty =
-        BindableProperty.Create(nameof(Title), typeof(string), typeof(HeaderPageBox), "Tidak ada data untuk ditampilkan", BindingMode.OneWay);
+        BindableProperty.Create(nameof(Title), typeof(string), typeof(EmptyCollection), "Tidak ada data untuk ditampilkan", BindingMode.OneWay);
 	public EmptyCollection()
 	{
 		InitializeComponent();

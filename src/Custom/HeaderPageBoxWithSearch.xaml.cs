@@ -10,31 +10,31 @@ namespace QuaneTor.Custom
         /// Specifies the background image of the object.
         /// </summary>
         public static readonly BindableProperty LatarProperty =
-                 BindableProperty.Create("GambarLatar", typeof(string), typeof(HeaderPageBox), null, BindingMode.TwoWay);
+                 BindableProperty.Create("GambarLatar", typeof(string), typeof(HeaderPageBoxWithSearch), null, BindingMode.TwoWay);
 
         /// <summary>
         /// The height of the background.
         /// </summary>
         public static readonly BindableProperty TinggiProperty =
-                 BindableProperty.Create("TinggiLatar", typeof(int), typeof(HeaderPageBox), 150, BindingMode.TwoWay);
+                 BindableProperty.Create("TinggiLatar", typeof(int), typeof(HeaderPageBoxWithSearch), 150, BindingMode.TwoWay);
 
         /// <summary>
         /// The title page.
         /// </summary>
         public static readonly BindableProperty TitleProperty =
-                 BindableProperty.Create("TitlePage", typeof(string), typeof(HeaderPageBox), "", BindingMode.TwoWay);
+                 BindableProperty.Create("TitlePage", typeof(string), typeof(HeaderPageBoxWithSearch), "", BindingMode.TwoWay);
 
         /// <summary>
         /// The sub title page.
         /// </summary>
         public static readonly BindableProperty SubTitleProperty =
-                 BindableProperty.Create("SubTitlePage", typeof(string), typeof(HeaderPageBox), "", BindingMode.TwoWay);
+                 BindableProperty.Create("SubTitlePage", typeof(string), typeof(HeaderPageBoxWithSearch), "", BindingMode.TwoWay);
 
         /// <summary>
         /// The aspect of the background image.
         /// </summary>
         public static readonly BindableProperty AspekGambarProperty =
-                 BindableProperty.Create("AspekGambar", typeof(Aspect), typeof(HeaderPageBox), Aspect.Fill, BindingMode.TwoWay);
+                 BindableProperty.Create("AspekGambar", typeof(Aspect), typeof(HeaderPageBoxWithSearch), Aspect.Fill, BindingMode.TwoWay);
 
         /// <summary>
         /// Both back-button flags default to false, so no back button shows unless a page turns one
@@ -42,21 +42,21 @@ namespace QuaneTor.Custom
         /// arrow together.
         /// </summary>
         public static readonly BindableProperty BackButtonBorderlessProperty =
-                 BindableProperty.Create("IsBackButtonBorderless", typeof(bool), typeof(HeaderPageBox), false, BindingMode.TwoWay);
+                 BindableProperty.Create("IsBackButtonBorderless", typeof(bool), typeof(HeaderPageBoxWithSearch), false, BindingMode.TwoWay);
 
         /// <summary>
         /// Controls the white 36×36 frame with corner radius 20, which holds the arrow centred
         /// inside it.
         /// </summary>
         public static readonly BindableProperty BackButtonBorderedProperty =
-                 BindableProperty.Create("IsBackButtonBordered", typeof(bool), typeof(HeaderPageBox), false, BindingMode.TwoWay);
+                 BindableProperty.Create("IsBackButtonBordered", typeof(bool), typeof(HeaderPageBoxWithSearch), false, BindingMode.TwoWay);
 
         /// <summary>
         /// Defaults to transparent, so the back arrow stays invisible until a colour is set, even
         /// when one of the back-button flags is true.
         /// </summary>
         public static readonly BindableProperty WarnaTombolProperty =
-                 BindableProperty.Create("WarnaTombol", typeof(Color), typeof(HeaderPageBox), Colors.Transparent, BindingMode.TwoWay);
+                 BindableProperty.Create("WarnaTombol", typeof(Color), typeof(HeaderPageBoxWithSearch), Colors.Transparent, BindingMode.TwoWay);
 
         public HeaderPageBoxWithSearch()
         {

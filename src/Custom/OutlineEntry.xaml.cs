@@ -7,21 +7,21 @@ public partial class OutlineEntry : Grid
 	{
         InitializeComponent();
     }
-	public static readonly BindableProperty KeyboardTypeEntryProperty = BindableProperty.Create(nameof(KeyboardTypeEntry), typeof(Keyboard), typeof(OutlineEntrySearch), Keyboard.Text);
+	public static readonly BindableProperty KeyboardTypeEntryProperty = BindableProperty.Create(nameof(KeyboardTypeEntry), typeof(Keyboard), typeof(OutlineEntry), Keyboard.Text);
 
 	public Keyboard KeyboardTypeEntry
 	{
         get { return (Keyboard)GetValue(KeyboardTypeEntryProperty); }
         set { SetValue(KeyboardTypeEntryProperty, value); }
     }
-    public static readonly BindableProperty PlaceholderEntryProperty = BindableProperty.Create(nameof(PlaceholderEntry), typeof(string), typeof(OutlineEntrySearch), "");
+    public static readonly BindableProperty PlaceholderEntryProperty = BindableProperty.Create(nameof(PlaceholderEntry), typeof(string), typeof(OutlineEntry), "");
 
 	public string PlaceholderEntry
 	{
 		get { return (string)GetValue(PlaceholderEntryProperty); }
 		set { SetValue(PlaceholderEntryProperty, value); }
 	}
-    public static readonly BindableProperty TextEntryProperty = BindableProperty.Create(nameof(TextEntry), typeof(string), typeof(OutlineEntrySearch), "");
+    public static readonly BindableProperty TextEntryProperty = BindableProperty.Create(nameof(TextEntry), typeof(string), typeof(OutlineEntry), "");
 
 	public string TextEntry
 	{
@@ -29,20 +29,20 @@ public partial class OutlineEntry : Grid
 		set { SetValue(TextEntryProperty, value); }
 	}
 
-	public static readonly BindableProperty IsRequiredEntryProperty = BindableProperty.Create(nameof(IsRequiredEntry), typeof(bool), typeof(OutlineEntrySearch), false);
+	public static readonly BindableProperty IsRequiredEntryProperty = BindableProperty.Create(nameof(IsRequiredEntry), typeof(bool), typeof(OutlineEntry), false);
     public bool IsRequiredEntry
     {
         get { return (bool)GetValue(IsRequiredEntryProperty); }
         set { SetValue(IsRequiredEntryProperty, value); }
     }
-    public static readonly BindableProperty InputReadOnlyProperty = BindableProperty.Create(nameof(InputReadOnly), typeof(bool), typeof(OutlineEntrySearch), false);
+    public static readonly BindableProperty InputReadOnlyProperty = BindableProperty.Create(nameof(InputReadOnly), typeof(bool), typeof(OutlineEntry), false);
 
 	public bool InputReadOnly
 	{
         get { return (bool)GetValue(InputReadOnlyProperty); }
         set { SetValue(InputReadOnlyProperty, value); }
     }
-    public static readonly BindableProperty isVisibleCaptionProperty = BindableProperty.Create(nameof(isVisibleCaption), typeof(bool), typeof(OutlineEntrySearch), true);
+    public static readonly BindableProperty isVisibleCaptionProperty = BindableProperty.Create(nameof(isVisibleCaption), typeof(bool), typeof(OutlineEntry), true);
 
     public bool isVisibleCaption
     {

@@ -8,7 +8,7 @@ public partial class PoliCollectionGrid : CollectionView
     public static readonly BindableProperty ItemDataSourceProperty = BindableProperty.Create(
          propertyName: nameof(ItemDataSource),
          returnType: typeof(IEnumerable),
-         declaringType: typeof(ArtikelCollectionGrid),
+         declaringType: typeof(PoliCollectionGrid),
          propertyChanged: default
     );
 

@@ -13,7 +13,7 @@ public partial class PoliCollectionList : CollectionView
     }
 
 
-    public static readonly BindableProperty ItemDataSourceProperty = BindableProperty.Create(nameof(ItemDataSource), typeof(IEnumerable), typeof(ArtikelCollectionGrid), default, BindingMode.TwoWay);
+    public static readonly BindableProperty ItemDataSourceProperty = BindableProperty.Create(nameof(ItemDataSource), typeof(IEnumerable), typeof(PoliCollectionList), default, BindingMode.TwoWay);
     public IEnumerable ItemDataSource
     {
         get { return (IEnumerable)GetValue(ItemDataSourceProperty); }

@@ -3,19 +3,19 @@ namespace QuaneTor.Custom.Control;
 public partial class OutlineDatePicker : Grid
 {
     public static readonly BindableProperty PlaceholderEntryProperty = BindableProperty.Create(
-        propertyName: nameof(PlaceholderEntry), returnType: typeof(string), typeof(OutlineEntrySearch), defaultValue: "",
+        propertyName: nameof(PlaceholderEntry), returnType: typeof(string), typeof(OutlineDatePicker), defaultValue: "",
         defaultBindingMode: BindingMode.TwoWay);
 
     public static readonly BindableProperty DateFormatEntryProperty = BindableProperty.Create(
-       propertyName: nameof(DateFormatEntry), returnType: typeof(string), typeof(OutlineEntrySearch), defaultValue: "",
+       propertyName: nameof(DateFormatEntry), returnType: typeof(string), typeof(OutlineDatePicker), defaultValue: "",
        defaultBindingMode: BindingMode.TwoWay);
 
     public static readonly BindableProperty TextEntryProperty = BindableProperty.Create(
-       propertyName: nameof(TextEntry), returnType: typeof(string), typeof(OutlineEntrySearch), defaultValue: "",
+       propertyName: nameof(TextEntry), returnType: typeof(string), typeof(OutlineDatePicker), defaultValue: "",
        defaultBindingMode: BindingMode.TwoWay);
 
     public static readonly BindableProperty VisibleCaptionProperty = BindableProperty.Create(
-      propertyName: nameof(VisibleCaption), returnType: typeof(bool), typeof(OutlineEntrySearch), defaultValue: true,
+      propertyName: nameof(VisibleCaption), returnType: typeof(bool), typeof(OutlineDatePicker), defaultValue: true,
       defaultBindingMode: BindingMode.TwoWay);
 
     public OutlineDatePicker()

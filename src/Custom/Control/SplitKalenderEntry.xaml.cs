@@ -9,7 +9,7 @@ public partial class SplitKalenderEntry : Grid
     BindableProperty.Create(
         propertyName: "Tanggal",
         returnType: typeof(int),
-        declaringType: typeof(BorderlessEntryTitle),
+        declaringType: typeof(SplitKalenderEntry),
         defaultValue: null,
         defaultBindingMode: BindingMode.TwoWay);
 
@@ -17,7 +17,7 @@ public partial class SplitKalenderEntry : Grid
         BindableProperty.Create(
             propertyName: "Tahun",
             returnType: typeof(int),
-            declaringType: typeof(BorderlessEntryTitle),
+            declaringType: typeof(SplitKalenderEntry),
             defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay);
 
