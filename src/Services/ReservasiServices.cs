@@ -558,11 +558,11 @@ namespace QuaneTor.Services
             try
             {
                 var counterKirim = 0;
-                // Files are sent one at a time, each in its own request; a failure on any file
-                // throws and stops the remaining uploads.
+                // Files are sent one at a time, each in its own request; a transport failure on
+                // any file throws and stops the remaining uploads.
                 foreach (var fileItem in sources)
                 {
-                    var content = new MultipartFormDataContent();
+                    using var content = new MultipartFormDataContent();
                     var fileNames = fileItem.filenya.url;
                     var jsonConv = new Dictionary<string, string>();
                     HttpContent fileStreamContent;
@@ -585,17 +585,20 @@ namespace QuaneTor.Services
                     // Builds the URL directly from the active SQLite server instead of going
                     // through ApiClient; an empty server name gives a relative URL, which
                     // HttpClient rejects.
-                    var urlnya = $"{App.SQLiteServer.ServerName}wbbm/UnggahDokumen?folderName=Pelaporan&fileName={fileItem.filename}&_noaduan={_noaduan}";
-                    // The response status is not checked, so a server error still counts as sent.
+                    var urlnya = $"{App.SQLiteServer.ServerName}wbbm/UnggahDokumen?folderName=Pelaporan&fileName={Uri.EscapeDataString(fileItem.filename)}&_noaduan={Uri.EscapeDataString(_noaduan)}";
                     var response = await httpClient.PostAsync(urlnya, content);
-                    await response.Content.ReadAsStringAsync();
+                    var balasan = await response.Content.ReadAsStringAsync();
                     httpClient.Dispose();
-                    counterKirim++;
+                    // A file counts as sent only when the server answers with a success status and,
+                    // as ApiClient reads it, the envelope code "200".
+                    if (response.IsSuccessStatusCode && JsonSerializer.Deserialize<MetaData>(balasan)?.code == "200")
+                    {
+                        counterKirim++;
+                    }
                         
                     stream.Dispose();
                 }
-                // The loop either finishes every file or throws, so reaching here means true; an
-                // empty list also returns true.
+                // True only when every file was accepted; an empty list also returns true.
                 if (sources.Count == counterKirim)
                 {
                     hasil = true;

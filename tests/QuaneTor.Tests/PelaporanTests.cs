@@ -206,6 +206,18 @@ public sealed class PelaporanTests(AppFixture app) : IDisposable
         Assert.Contains("FORMULIR PELAPORAN", phone.Screen());
     }
 
+    /// <summary>J15: a file the server refuses (here for an unknown report number) is not counted as sent.</summary>
+    [Fact]
+    public void An_upload_the_server_refuses_is_not_counted_as_sent()
+    {
+        var berkas = new QuaneTor.Models.BerkasPendukungModelsFull
+        {
+            filename = "bukti.png",
+            filenya = new QuaneTor.Models.FileBerkasPendukungModels { url = MakeFile("bukti.png", 100) },
+        };
+        Assert.False(Task.Run(() => new ReservasiServices().UploadDokumenZi([berkas], "TIDAK-ADA")).Result);
+    }
+
     // ---------------------------------------------------------------- helpers
 
     /// <summary>From Beranda to the Gratifikasi report page; with <paramref name="agree"/>, ticks the box and opens the form.</summary>
