@@ -75,10 +75,11 @@ public static class ConvertBase64
 	/// <returns></returns>
 	public static string ToBase64FromStream(this Stream source)
 	{
-		// Reading Length requires a seekable stream. The buffer is sized to the whole stream, but
-		// reading starts at the current position.
+		// Reading Length requires a seekable stream. The whole stream is read from its start,
+		// however many reads it takes to fill the buffer.
 		byte[] bytes = new byte[source.Length];
-		source.Read(bytes, 0, (int)source.Length);
+		source.Position = 0;
+		source.ReadExactly(bytes);
 		return Convert.ToBase64String(bytes);
 	}
 

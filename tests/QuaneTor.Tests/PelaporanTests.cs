@@ -218,6 +218,24 @@ public sealed class PelaporanTests(AppFixture app) : IDisposable
         Assert.False(Task.Run(() => new ReservasiServices().UploadDokumenZi([berkas], "TIDAK-ADA")).Result);
     }
 
+    /// <summary>J15: an attachment's base64 holds the whole stream from its start, however many reads that takes.</summary>
+    [Fact]
+    public void ToBase64FromStream_encodes_the_whole_stream()
+    {
+        var bytes = File.ReadAllBytes(MakeFile("foto.jpg", 5000));
+        using var sedikit = new SedikitSedikit(bytes);
+        Assert.Equal(Convert.ToBase64String(bytes), sedikit.ToBase64FromStream());
+        using var sudahDibaca = new MemoryStream(bytes) { Position = 100 };
+        Assert.Equal(Convert.ToBase64String(bytes), sudahDibaca.ToBase64FromStream());
+    }
+
+    /// <summary>A stream that hands out at most 1000 bytes a read, as a content or network stream may.</summary>
+    sealed class SedikitSedikit(byte[] bytes) : MemoryStream(bytes)
+    {
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1000));
+        public override int Read(Span<byte> buffer) => base.Read(buffer[..Math.Min(buffer.Length, 1000)]);
+    }
+
     // ---------------------------------------------------------------- helpers
 
     /// <summary>From Beranda to the Gratifikasi report page; with <paramref name="agree"/>, ticks the box and opens the form.</summary>
