@@ -15,14 +15,14 @@ public static class DataPasienHelpers
     /// <returns></returns>
     public static string CapitalizeFirstChar(this string source)
     {
-        // Every word is prefixed with a space, so "budi santoso" gives " Budi Santoso".
-        // Consecutive spaces make an empty word, and item[0] then throws.
+        // Words are joined by one space with none in front, so "budi  santoso" gives "Budi Santoso";
+        // empty words (consecutive spaces) are skipped and an empty string gives "".
         string value = "";
-        foreach (string item in source.Split(' '))
+        foreach (string item in source.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             value += $" {item[0].ToString().ToUpper()}{item.Substring(1, item.Length - 1).ToLower()}";
         }
-        return value;
+        return value.TrimStart();
 
     }
 }

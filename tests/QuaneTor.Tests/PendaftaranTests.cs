@@ -252,17 +252,15 @@ public sealed class PendaftaranTests(AppFixture app)
         }
     }
 
-    /// <summary>Every word capitalised, each preceded by a space (callers trim); a doubled space throws.</summary>
+    /// <summary>Every word capitalised and joined by one space, with none in front; an empty name stays empty.</summary>
     [Theory]
-    [InlineData("umum", " Umum")]
-    [InlineData("bpjs KESEHATAN", " Bpjs Kesehatan")]
-    [InlineData("asuransi  perusahaan", null)]
-    public void CapitalizeFirstChar(string source, string? expected)
+    [InlineData("umum", "Umum")]
+    [InlineData("bpjs KESEHATAN", "Bpjs Kesehatan")]
+    [InlineData("asuransi  perusahaan", "Asuransi Perusahaan")]
+    [InlineData("", "")]
+    public void CapitalizeFirstChar(string source, string expected)
     {
-        if (expected is null)
-            Assert.ThrowsAny<IndexOutOfRangeException>(() => DataPasienHelpers.CapitalizeFirstChar(source));
-        else
-            Assert.Equal(expected, DataPasienHelpers.CapitalizeFirstChar(source));
+        Assert.Equal(expected, DataPasienHelpers.CapitalizeFirstChar(source));
     }
 
     /// <summary>MaxDate takes the picker's 0-based month index and accepts only a real date not after today.</summary>
