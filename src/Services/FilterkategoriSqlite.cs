@@ -18,14 +18,14 @@ namespace QuaneTor.Services
         }
 
         /// <summary>
-        /// Runs before every operation. It opens a new connection each time and creates the table
-        /// if it is missing, so no call depends on an earlier call having happened.
+        /// Runs before every operation. It opens the connection on the first call and reuses it
+        /// after, and creates the table if it is missing, so no call depends on an earlier call.
         /// </summary>
         private void InitializeDb()
         {
             // storeDateTimeAsTicks must stay the same for every connection to this file. Otherwise
             // DateTime columns are read back differently.
-            _sqlDb = new SQLiteConnection(_dbPath, storeDateTimeAsTicks: true);
+            _sqlDb ??= new SQLiteConnection(_dbPath, storeDateTimeAsTicks: true);
             _sqlDb.CreateTable<KategoriberitapromkesModels>();
         }
 

@@ -19,7 +19,7 @@ namespace QuaneTor.Services
 
         private void InitializeDb()
         {
-            _sqlDb = new SQLiteConnection(_dbPath, storeDateTimeAsTicks: true);
+            _sqlDb ??= new SQLiteConnection(_dbPath, storeDateTimeAsTicks: true);
             _sqlDb.CreateTable<DataPasienModels>();
         }
 

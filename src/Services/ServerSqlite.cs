@@ -17,9 +17,9 @@ namespace QuaneTor.Services
         }
         private void InitializeDb()
         {
-            // A new connection is opened on every call and the table is created if missing, so
-            // each operation works on a fresh file handle.
-            _sqlDb = new SQLiteConnection(_dbPath);
+            // The connection is opened on the first call and shared by every later call (and
+            // thread; SQLite serialises them on it); the table is created if missing.
+            _sqlDb ??= new SQLiteConnection(_dbPath);
             _sqlDb.CreateTable<ServerAkses>();
         }
 

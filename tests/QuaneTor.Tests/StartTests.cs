@@ -26,6 +26,22 @@ public sealed class StartTests(AppFixture app)
         Assert.Empty(app.StartCrashes);
     }
 
+    /// <summary>J1: reading the active server, as every API call does, opens no further handle on the server list's file.</summary>
+    [Fact]
+    public void Reading_the_active_server_keeps_one_database_handle()
+    {
+        static int Terbuka() => Directory.GetFiles("/proc/self/fd").Count(fd =>
+        {
+            try { return new FileInfo(fd).LinkTarget?.EndsWith("server.db3") == true; }
+            catch (IOException) { return false; }
+        });
+        var sebelum = Terbuka();
+        for (var i = 0; i < 20; i++)
+            Assert.Equal(app.ApiServerUrl, QuaneTor.App.SQLiteServer.ServerName);
+        Assert.Equal(1, sebelum);
+        Assert.Equal(sebelum, Terbuka());
+    }
+
     /// <summary>Every page and control of the app that has a public parameterless constructor constructs.</summary>
     [Fact]
     public void Every_page_and_control_constructs()
