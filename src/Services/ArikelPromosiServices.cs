@@ -430,14 +430,14 @@ namespace QuaneTor.Services
         }
 
         /// <summary>
-        /// search is interpolated into the query string as given, with no encoding applied here.
+        /// search is URL-encoded into the query string, so characters such as &amp;, # and + reach the server as typed.
         /// </summary>
         public async Task<List<DokterCareModels>> Daftardoktercarebynameid(string search)
         {
             var Hasil = new List<DokterCareModels>();
             try
             {
-                var response = await _client.GetDataAsync($"pkrs/daftardokterbyname?param={search}");
+                var response = await _client.GetDataAsync($"pkrs/daftardokterbyname?param={Uri.EscapeDataString(search)}");
                 if (!string.IsNullOrEmpty(response))
                 {
                     var hasil = JsonSerializer.Deserialize<List<DokterCareModels>>(response);
@@ -454,14 +454,14 @@ namespace QuaneTor.Services
             return await Task.FromResult(Hasil);
         }
         /// <summary>
-        /// search is interpolated into the query string as given, with no encoding applied here.
+        /// search is URL-encoded into the query string, so characters such as &amp;, # and + reach the server as typed.
         /// </summary>
         public async Task<List<DokterCareModels>> Daftardoktercarebypoli(string search)
         {
             var Hasil = new List<DokterCareModels>();
             try
             {
-                var response = await _client.GetDataAsync($"pkrs/daftardokterbypoli?param={search}");
+                var response = await _client.GetDataAsync($"pkrs/daftardokterbypoli?param={Uri.EscapeDataString(search)}");
                 if (!string.IsNullOrEmpty(response))
                 {
                     var hasil = JsonSerializer.Deserialize<List<DokterCareModels>>(response);
