@@ -427,8 +427,8 @@ namespace QuaneTor.Services
             try
             {
                 var json = await _client.PostDataAsync("CheckRegistrasi", param);
-                // Only null is rejected here; an empty string reaches the deserializer and throws.
-                if (json != null)
+                // An empty reply keeps the default output instead of reaching the deserializer.
+                if (!string.IsNullOrEmpty(json))
                 {
                     hasil = System.Text.Json.JsonSerializer.Deserialize<CheckRegistrasiOutput>(json);
                 }
