@@ -345,6 +345,8 @@ public partial class Listartikelpage : ContentPage
 		if(frame != null)
 		{
 			tag = frame.ClassId;
+			// The card's child holds the article's category, which Detailartikel needs with the id.
+			datesent = frame.Content?.ClassId ?? "";
 			if(!string.IsNullOrEmpty(tag) && !string.IsNullOrEmpty(datesent))
 			{
 				var services = new ArikelPromosiServices();
@@ -352,6 +354,7 @@ public partial class Listartikelpage : ContentPage
 				if(detdata != null)
 				{
 					NavigationPageHandler.PushNavigationPage(new Detailartikelpage(detdata) { ClassId = JsonSerializer.Serialize(detdata)},null);
+					return;
 				}
 
 				NavigationPageHandler.PushNavigationPage(new Detailartikelpage(detdata), null);
