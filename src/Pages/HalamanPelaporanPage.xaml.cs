@@ -156,7 +156,7 @@ public partial class HalamanPelaporanPage : ContentPage
 		}
 		catch (Exception ex)
 		{
-            throw new Exception(ex.Message);
+            await DisplayAlert("Error", ex.Message, "OK");
 		}
 	}
 

@@ -206,6 +206,30 @@ public sealed class PelaporanTests(AppFixture app) : IDisposable
         Assert.Contains("FORMULIR PELAPORAN", phone.Screen());
     }
 
+    /// <summary>A picked file that cannot be opened (the stand-in cannot open one) is reported in an
+    /// error alert; the app keeps running on the form.</summary>
+    [Fact]
+    public void A_picked_file_that_cannot_be_opened_shows_an_error()
+    {
+        var phone = app.Phone;
+        var page = OpenForm();
+        var crashes = phone.Crashes.Count;
+        phone.PickFiles(MakeFile("bukti.png", 10));
+        try
+        {
+            phone.Tap("unggah");
+            Assert.StartsWith("Error: ", Answer()); // the storage permission, which the stand-in cannot check
+            Until(() => phone.PendingAlerts.Count > 0);
+            Assert.StartsWith("Error: ", Answer());
+            Assert.Equal(crashes, phone.Crashes.Count);
+            Assert.Same(page, phone.TopPage);
+        }
+        finally
+        {
+            phone.PickFiles();
+        }
+    }
+
     // ---------------------------------------------------------------- helpers
 
     /// <summary>From Beranda to the Gratifikasi report page; with <paramref name="agree"/>, ticks the box and opens the form.</summary>
