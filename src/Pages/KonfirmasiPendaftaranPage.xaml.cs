@@ -156,9 +156,12 @@ public partial class KonfirmasiPendaftaranPage : ContentPage
             {
                 _kodeBooking = rO.kodeBooking;
                 // Fire-and-forget: the sheet send, URL generation and loader close continue after
-                // this handler returns. If rO is null, nothing here closes the loader or
-                // re-enables the page.
+                // this handler returns.
                 KirimBuktiReservasi();
+            }
+            else
+            {
+                animasi(false);
             }
         }
         catch (Exception ex)
@@ -204,8 +207,8 @@ public partial class KonfirmasiPendaftaranPage : ContentPage
         try
         {
             string result = await _client.KirimBuktiReservasi(_kodeBooking);
-            // An empty result leaves the result buttons hidden, Daftar enabled and the loader
-            // open.
+            // An empty result leaves the result buttons hidden and Daftar enabled, and closes the
+            // loader.
             if (!string.IsNullOrEmpty(result))
             {
                 await DisplayAlert("Info", result, "OK");
@@ -217,10 +220,15 @@ public partial class KonfirmasiPendaftaranPage : ContentPage
                 SpDetail.IsEnabled = false;
                 GenerateUrl();
             }
+            else
+            {
+                animasi(false);
+            }
         }
         catch (Exception ex)
         {
-            throw new Exception(ex.Message);
+            animasi(false);
+            await DisplayAlert("Error", ex.Message, "OK");
         }
     }
 
@@ -246,7 +254,7 @@ public partial class KonfirmasiPendaftaranPage : ContentPage
         }
         catch (Exception ex)
         {
-            throw new Exception(ex.Message);
+            await DisplayAlert("Error", ex.Message, "OK");
         }
         finally
         {

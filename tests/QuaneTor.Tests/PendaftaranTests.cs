@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using Microsoft.Maui.Controls;
 using PhoneHost;
 using QuaneTor.Models;
@@ -125,6 +127,68 @@ public sealed class PendaftaranTests(AppFixture app)
 
         P.Back(print: false);
         Assert.IsType<CekPasienPage>(P.TopPage);
+    }
+
+    /// <summary>J13 when the server fails a step of Daftar (answered here by a stand-in server): an empty
+    /// booking answer, a failed proof e-mail or a failed proof link closes the loader, re-enables the
+    /// page and shows the error, without crashing the app.</summary>
+    [Theory]
+    [InlineData("Registrasi")]
+    [InlineData("Email", "Error: Gagal mengirim email [OK]")]
+    [InlineData("GenerateURI", "Info: Bukti terkirim [OK]", "Error: Gagal membuat tautan [OK]")]
+    public void A_failed_booking_step_closes_the_loader_and_shows_the_error(string failing, params string[] alerts)
+    {
+        var page = ToKonfirmasi("Umum", NoKartu, "00123457");
+        P.Type("Email", "gagal@example.com", print: false);
+        OpenRoomSheet();
+        P.Select("Poli Gigi", print: false);
+        var crashes = P.Crashes.Count;
+
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                var step = context.Request.Url!.AbsolutePath.Split('/').Last();
+                var body = (step, step == failing) switch
+                {
+                    ("Registrasi", true) => """{"code":"200","result":"null"}""",
+                    ("Registrasi", false) => """{"code":"200","result":{"kodeBooking":"RO1"}}""",
+                    ("Email", true) => """{"code":"400","result":"Gagal mengirim email"}""",
+                    ("GenerateURI", true) => """{"code":"400","result":"Gagal membuat tautan"}""",
+                    ("GenerateURI", false) => $$"""{"code":"200","result":"http://127.0.0.1:{{port}}/bukti/RO1"}""",
+                    _ => """{"code":"200","result":"Bukti terkirim"}""",
+                };
+                var bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        var row = P.OnUi(() => App.SQLiteServer.LoadAll().Single(s => s.IsAktif));
+        var server = row.Server;
+        P.OnUi(() => { row.Server = $"http://127.0.0.1:{port}/api/"; App.SQLiteServer.UpdateData(row); });
+        try
+        {
+            P.Tap("Daftar", print: false);
+            foreach (var alert in alerts)
+                Assert.Equal(alert, AlertAndOk());
+            WaitFor(() => P.OnUi(() => page.IsEnabled) && !P.Screen().Contains("PreviewLoading"), "the loader to close");
+            Assert.Empty(P.PendingAlerts);
+            Assert.Equal(crashes, P.Crashes.Count);
+        }
+        finally
+        {
+            P.OnUi(() => { row.Server = server; App.SQLiteServer.UpdateData(row); });
+            P.Home(print: false);
+        }
     }
 
     /// <summary>J16: with the server's app version changed, the second version check opens UpdateAppPage with the
