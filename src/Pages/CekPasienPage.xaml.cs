@@ -228,6 +228,9 @@ public partial class CekPasienPage : ContentPage
     {
         try
         {
+            // Editing the field away from the picked company lets the list be fetched and opened
+            // again.
+            if (e.NewTextValue != OutputJaminanPeserta.NamaPerusahaan) hasSelectedPenjamin = false;
             // The list is fetched only after the third character. Every change past that point
             // requests the full company list again, and the filtering happens on the device.
             if (e.NewTextValue.Length > 2)
@@ -244,8 +247,8 @@ public partial class CekPasienPage : ContentPage
 
     public async void PenjaminPasien(string Param)
     {
-        // Once a company is picked, fetching and filtering stop. hasSelectedPenjamin is set back
-        // to false only at the start of lstPenjamin_ItemSelected.
+        // Once a company is picked, fetching and filtering stop until the field is edited to other
+        // text (TbNamaPerusahaan_TextChanged).
         if (hasSelectedPenjamin) return;
 
         try

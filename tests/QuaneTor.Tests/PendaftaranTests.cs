@@ -81,6 +81,23 @@ public sealed class PendaftaranTests(AppFixture app)
         Assert.DoesNotContain("PreviewLoading", screen);
     }
 
+    /// <summary>J12: after a company was picked, editing the field searches again and another company can be chosen.</summary>
+    [Fact]
+    public void Another_company_can_be_chosen_after_one_was_picked()
+    {
+        OpenPendaftaran();
+        P.Tap("Asuransi Perusahaan", print: false);
+        var cek = Assert.IsType<CekPasienPage>(P.TopPage);
+        P.Type("Nama Perusahaan Penjamin", "mandiri", print: false);
+        WaitFor(() => P.Screen().Contains("PT Mandiri Inhealth"), "the insurer list");
+        P.Select("PT Mandiri Inhealth", print: false);
+
+        P.Type("Nama Perusahaan Penjamin", "admedika", print: false);
+        WaitFor(() => P.Screen() is var s && s.Contains("PT Admedika") && !s.Contains("PT Mandiri Inhealth"), "the insurer list to open again");
+        P.Select("PT Admedika", print: false);
+        Assert.Equal("PT Admedika", P.OnUi(() => ((Grid)cek.FindByName("TbNamaPerusahaan")).TextOutlineEntry()));
+    }
+
     /// <summary>J13: e-mail then room are required; the room sheet searches and fills the room; the back button
     /// closes the sheet first; Daftar books, e-mails the proof, shows the proof buttons and opens the proof.</summary>
     [Fact]
