@@ -82,11 +82,9 @@ public partial class CekPasienPage : ContentPage
             hasil = "Masukan Bulan Lahir anda";
         else if (string.IsNullOrEmpty(TxtTanggalLahir.TextOutlineEntry()))
             hasil = "Masukan Tanggal Lahir anda";
-
-        // These checks run even when an earlier message is already set, so a JKN number shorter
-        // than 12 characters replaces any missing-field message. If TbNoCM is empty,
-        // TextOutlineEntry().Length would be evaluated on whatever that returns.
-        if (_jenisPasien == "JKN")
+        // These checks run only when no field is missing, so the first missing-field message is
+        // kept and TbNoCM is never empty here.
+        else if (_jenisPasien == "JKN")
         {
             if (TbNoCM.TextOutlineEntry().Length < 12)
             {

@@ -276,14 +276,14 @@ public sealed class PendaftaranTests(AppFixture app)
         }
     }
 
-    /// <summary>"Cek Data Pasien": the first missing field in the code's order; the JKN referral-length rule (which
-    /// replaces a missing-field message) and the IKS company rule; a date MaxDate refuses goes to the server's check.</summary>
+    /// <summary>"Cek Data Pasien": the first missing field in the code's order; then the JKN referral-length rule
+    /// and the IKS company rule; a date MaxDate refuses goes to the server's check.</summary>
     [Theory]
     [InlineData("Umum", "", "", null, "", "Error: Masukan Nomor Kartu Berobat Anda [OK]")]
     [InlineData("Umum", "00123457", "", null, "", "Error: Masukan Tahun Lahir anda [OK]")]
     [InlineData("Umum", "00123457", "", null, "1990", "Error: Masukan Bulan Lahir anda [OK]")]
     [InlineData("Umum", "00123457", "", "Maret", "1990", "Error: Masukan Tanggal Lahir anda [OK]")]
-    [InlineData("Bpjs Kesehatan", "", "", null, "", "Error: Nomor rujukan bpjs tidak sesuai [OK]")]
+    [InlineData("Bpjs Kesehatan", "", "", null, "", "Error: Masukan Nomor Kartu Berobat Anda [OK]")]
     [InlineData("Bpjs Kesehatan", "03010701021", "5", "Maret", "1990", "Error: Nomor rujukan bpjs tidak sesuai [OK]")]
     [InlineData("Asuransi Perusahaan", "00123457", "5", "Maret", "1990", "Error: Nama perusahaan asuransi tidak boleh kosong [OK]")]
     [InlineData("Umum", "00123457", "31", "Februari", "1990", "Peringatan: Tanggal lahir tidak valid [OK]")]
