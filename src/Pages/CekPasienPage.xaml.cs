@@ -261,13 +261,17 @@ public partial class CekPasienPage : ContentPage
             // With Param "" from the focus handler, the list shows whatever that comparison
             // accepts for an empty string.
             var filter = result?.Where(x => Helpers.ValidasiInput.CompareOrdinalString(x.namaPenjamin, Param)).ToList();
-            // An empty or null result leaves the list visible with the spinner still running,
-            // because IsArrowUpView started it and only a non-empty match stops it.
+            // An empty or null result closes the list and stops the spinner that IsArrowUpView
+            // started.
             if (filter != null && filter.Count() > 0)
             {
                 IsArrowUpView();
                 LoadingAsuransiRun(false);
                 lstPenjamin.ItemsSource = filter;
+            }
+            else
+            {
+                IsArrowDownView();
             }
         }
         catch (Exception ex)
