@@ -15,7 +15,7 @@ public partial class HalamanPelaporanPage : ContentPage
 
 	public DaftraPelaporanModels context { get; set; } = new DaftraPelaporanModels();
 
-	PreviewLoading poploading;
+	PreviewLoading poploading = new PreviewLoading();
 	readonly ReservasiServices _services = new ReservasiServices();
 
 	private Dictionary<string, long> infoFileSize { get; set; }
@@ -34,8 +34,8 @@ public partial class HalamanPelaporanPage : ContentPage
     }
 
 	/// <summary>
-	/// This runs on every appearance, so warningMenu items are appended to _termscondition again
-	/// each time the page reappears.
+	/// This runs on every appearance; _termscondition is rebuilt from warningMenu each time, so a
+	/// reappearing page lists each term once.
 	/// </summary>
 	private void HalamanPelaporanPage_Appearing(object? sender, EventArgs e)
 	{
@@ -45,11 +45,12 @@ public partial class HalamanPelaporanPage : ContentPage
         {
             if (context.warningMenu != null)
             {
+                _termscondition.Clear();
                 foreach (string item in context.warningMenu)
                 {
                     // Blank or whitespace-only entries from warningMenu are skipped; the rest are
                     // trimmed before display.
-                    if (!string.IsNullOrEmpty(item) || !string.IsNullOrWhiteSpace(item))
+                    if (!string.IsNullOrEmpty(item) && !string.IsNullOrWhiteSpace(item))
                     {
                         _termscondition.Add(new PesanPelaporanModels()
                         {
@@ -167,7 +168,8 @@ public partial class HalamanPelaporanPage : ContentPage
         {
             foreach (FileResult item in exec)
             {
-                ManageFileOpened(await item.OpenReadAsync(), item.FullPath);
+                using Stream stream = await item.OpenReadAsync();
+                ManageFileOpened(stream, item.FullPath);
             }
         }
     }
