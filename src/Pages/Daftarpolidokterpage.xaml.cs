@@ -28,8 +28,8 @@ public partial class Daftarpolidokterpage : ContentPage
     {
         //ubah warna status bar
         StatusbarHelpers.StatusbarColor(this, Models.General.Hex_abu_tua, true);
-        // Runs on every appearance, so handlers are attached again each time the page comes back
-        // into view and a fired event can run more than once.
+        // Runs on every appearance; the search handlers are removed before they are added, so
+        // each stays attached once.
         InitializePencarian();
         ClearInputanCari();
         Loaddaftarpoli();
@@ -66,7 +66,9 @@ public partial class Daftarpolidokterpage : ContentPage
                         if (entry_terdalam is Entry entri)
                         {
                             inputan_cari_poli_temp = entri;
+                            inputan_cari_poli_temp.TextChanged -= input_cari_poli_TextChanged;
                             inputan_cari_poli_temp.TextChanged += input_cari_poli_TextChanged;
+                            inputan_cari_poli_temp.Unfocused -= input_cari_poli_Unfocused;
                             inputan_cari_poli_temp.Unfocused += input_cari_poli_Unfocused;
                         }
                     }

@@ -68,11 +68,11 @@ public partial class Daftardokterdipoli : ContentPage
                             if (find != null)
                             {
                                 inputan_cari_dokter_temp = find;
-                                // Handlers are attached on every Appearing, because
-                                // InitializePencarian runs each time the page appears, so
-                                // returning to this page adds another TextChanged and Unfocused
-                                // subscription to the same Entry.
+                                // InitializePencarian runs each time the page appears, so each
+                                // handler is removed before it is added and stays attached once.
+                                inputan_cari_dokter_temp.TextChanged -= input_cari_poli_TextChanged;
                                 inputan_cari_dokter_temp.TextChanged += input_cari_poli_TextChanged;
+                                inputan_cari_dokter_temp.Unfocused -= input_cari_poli_Unfocused;
                                 inputan_cari_dokter_temp.Unfocused += input_cari_poli_Unfocused;
                             }
                         }
