@@ -82,11 +82,9 @@ public partial class CekPasienPage : ContentPage
             hasil = "Masukan Bulan Lahir anda";
         else if (string.IsNullOrEmpty(TxtTanggalLahir.TextOutlineEntry()))
             hasil = "Masukan Tanggal Lahir anda";
-
-        // These checks run even when an earlier message is already set, so a JKN number shorter
-        // than 12 characters replaces any missing-field message. If TbNoCM is empty,
-        // TextOutlineEntry().Length would be evaluated on whatever that returns.
-        if (_jenisPasien == "JKN")
+        // These checks run only when no field is missing, so the first missing-field message is
+        // kept and TbNoCM is never empty here.
+        else if (_jenisPasien == "JKN")
         {
             if (TbNoCM.TextOutlineEntry().Length < 12)
             {
@@ -228,6 +226,9 @@ public partial class CekPasienPage : ContentPage
     {
         try
         {
+            // Editing the field away from the picked company lets the list be fetched and opened
+            // again.
+            if (e.NewTextValue != OutputJaminanPeserta.NamaPerusahaan) hasSelectedPenjamin = false;
             // The list is fetched only after the third character. Every change past that point
             // requests the full company list again, and the filtering happens on the device.
             if (e.NewTextValue.Length > 2)
@@ -244,8 +245,8 @@ public partial class CekPasienPage : ContentPage
 
     public async void PenjaminPasien(string Param)
     {
-        // Once a company is picked, fetching and filtering stop. hasSelectedPenjamin is set back
-        // to false only at the start of lstPenjamin_ItemSelected.
+        // Once a company is picked, fetching and filtering stop until the field is edited to other
+        // text (TbNamaPerusahaan_TextChanged).
         if (hasSelectedPenjamin) return;
 
         try
@@ -260,13 +261,17 @@ public partial class CekPasienPage : ContentPage
             // With Param "" from the focus handler, the list shows whatever that comparison
             // accepts for an empty string.
             var filter = result?.Where(x => Helpers.ValidasiInput.CompareOrdinalString(x.namaPenjamin, Param)).ToList();
-            // An empty or null result leaves the list visible with the spinner still running,
-            // because IsArrowUpView started it and only a non-empty match stops it.
+            // An empty or null result closes the list and stops the spinner that IsArrowUpView
+            // started.
             if (filter != null && filter.Count() > 0)
             {
                 IsArrowUpView();
                 LoadingAsuransiRun(false);
                 lstPenjamin.ItemsSource = filter;
+            }
+            else
+            {
+                IsArrowDownView();
             }
         }
         catch (Exception ex)

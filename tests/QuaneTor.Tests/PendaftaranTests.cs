@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using Microsoft.Maui.Controls;
 using PhoneHost;
 using QuaneTor.Models;
@@ -96,6 +98,23 @@ public sealed class PendaftaranTests(AppFixture app)
         Assert.DoesNotContain("PreviewLoading", screen);
     }
 
+    /// <summary>J12: after a company was picked, editing the field searches again and another company can be chosen.</summary>
+    [Fact]
+    public void Another_company_can_be_chosen_after_one_was_picked()
+    {
+        OpenPendaftaran();
+        P.Tap("Asuransi Perusahaan", print: false);
+        var cek = Assert.IsType<CekPasienPage>(P.TopPage);
+        P.Type("Nama Perusahaan Penjamin", "mandiri", print: false);
+        WaitFor(() => P.Screen().Contains("PT Mandiri Inhealth"), "the insurer list");
+        P.Select("PT Mandiri Inhealth", print: false);
+
+        P.Type("Nama Perusahaan Penjamin", "admedika", print: false);
+        WaitFor(() => P.Screen() is var s && s.Contains("PT Admedika") && !s.Contains("PT Mandiri Inhealth"), "the insurer list to open again");
+        P.Select("PT Admedika", print: false);
+        Assert.Equal("PT Admedika", P.OnUi(() => ((Grid)cek.FindByName("TbNamaPerusahaan")).TextOutlineEntry()));
+    }
+
     /// <summary>J13: e-mail then room are required; the room sheet searches and fills the room; the back button
     /// closes the sheet first; Daftar books, e-mails the proof, shows the proof buttons and opens the proof.</summary>
     [Fact]
@@ -142,6 +161,68 @@ public sealed class PendaftaranTests(AppFixture app)
 
         P.Back(print: false);
         Assert.IsType<CekPasienPage>(P.TopPage);
+    }
+
+    /// <summary>J13 when the server fails a step of Daftar (answered here by a stand-in server): an empty
+    /// booking answer, a failed proof e-mail or a failed proof link closes the loader, re-enables the
+    /// page and shows the error, without crashing the app.</summary>
+    [Theory]
+    [InlineData("Registrasi")]
+    [InlineData("Email", "Error: Gagal mengirim email [OK]")]
+    [InlineData("GenerateURI", "Info: Bukti terkirim [OK]", "Error: Gagal membuat tautan [OK]")]
+    public void A_failed_booking_step_closes_the_loader_and_shows_the_error(string failing, params string[] alerts)
+    {
+        var page = ToKonfirmasi("Umum", NoKartu, "00123457");
+        P.Type("Email", "gagal@example.com", print: false);
+        OpenRoomSheet();
+        P.Select("Poli Gigi", print: false);
+        var crashes = P.Crashes.Count;
+
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                var context = await listener.GetContextAsync();
+                var step = context.Request.Url!.AbsolutePath.Split('/').Last();
+                var body = (step, step == failing) switch
+                {
+                    ("Registrasi", true) => """{"code":"200","result":"null"}""",
+                    ("Registrasi", false) => """{"code":"200","result":{"kodeBooking":"RO1"}}""",
+                    ("Email", true) => """{"code":"400","result":"Gagal mengirim email"}""",
+                    ("GenerateURI", true) => """{"code":"400","result":"Gagal membuat tautan"}""",
+                    ("GenerateURI", false) => $$"""{"code":"200","result":"http://127.0.0.1:{{port}}/bukti/RO1"}""",
+                    _ => """{"code":"200","result":"Bukti terkirim"}""",
+                };
+                var bytes = System.Text.Encoding.UTF8.GetBytes(body);
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        var row = P.OnUi(() => App.SQLiteServer.LoadAll().Single(s => s.IsAktif));
+        var server = row.Server;
+        P.OnUi(() => { row.Server = $"http://127.0.0.1:{port}/api/"; App.SQLiteServer.UpdateData(row); });
+        try
+        {
+            P.Tap("Daftar", print: false);
+            foreach (var alert in alerts)
+                Assert.Equal(alert, AlertAndOk());
+            WaitFor(() => P.OnUi(() => page.IsEnabled) && !P.Screen().Contains("PreviewLoading"), "the loader to close");
+            Assert.Empty(P.PendingAlerts);
+            Assert.Equal(crashes, P.Crashes.Count);
+        }
+        finally
+        {
+            P.OnUi(() => { row.Server = server; App.SQLiteServer.UpdateData(row); });
+            P.Home(print: false);
+        }
     }
 
     /// <summary>J16: with the server's app version changed, the second version check opens UpdateAppPage with the
@@ -212,14 +293,14 @@ public sealed class PendaftaranTests(AppFixture app)
         }
     }
 
-    /// <summary>"Cek Data Pasien": the first missing field in the code's order; the JKN referral-length rule (which
-    /// replaces a missing-field message) and the IKS company rule; a date MaxDate refuses goes to the server's check.</summary>
+    /// <summary>"Cek Data Pasien": the first missing field in the code's order; then the JKN referral-length rule
+    /// and the IKS company rule; a date MaxDate refuses goes to the server's check.</summary>
     [Theory]
     [InlineData("Umum", "", "", null, "", "Error: Masukan Nomor Kartu Berobat Anda [OK]")]
     [InlineData("Umum", "00123457", "", null, "", "Error: Masukan Tahun Lahir anda [OK]")]
     [InlineData("Umum", "00123457", "", null, "1990", "Error: Masukan Bulan Lahir anda [OK]")]
     [InlineData("Umum", "00123457", "", "Maret", "1990", "Error: Masukan Tanggal Lahir anda [OK]")]
-    [InlineData("Bpjs Kesehatan", "", "", null, "", "Error: Nomor rujukan bpjs tidak sesuai [OK]")]
+    [InlineData("Bpjs Kesehatan", "", "", null, "", "Error: Masukan Nomor Kartu Berobat Anda [OK]")]
     [InlineData("Bpjs Kesehatan", "03010701021", "5", "Maret", "1990", "Error: Nomor rujukan bpjs tidak sesuai [OK]")]
     [InlineData("Asuransi Perusahaan", "00123457", "5", "Maret", "1990", "Error: Nama perusahaan asuransi tidak boleh kosong [OK]")]
     [InlineData("Umum", "00123457", "31", "Februari", "1990", "Peringatan: Tanggal lahir tidak valid [OK]")]
