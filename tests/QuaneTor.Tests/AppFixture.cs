@@ -1,3 +1,7 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -55,6 +59,17 @@ public sealed class AppFixture : IDisposable
     /// <summary>The phone's printed lines, for a failing test's message.</summary>
     public string Transcript => string.Join(Environment.NewLine, Phone.Log);
 
+    /// <summary>Makes the "Operasional" row point at <paramref name="url"/> (the app's own server table).</summary>
+    public void UseServer(string url) => Phone.OnUi(() =>
+    {
+        foreach (var s in QuaneTor.App.SQLiteServer.LoadAll().ToList())
+        {
+            s.IsAktif = s.Nama == "Operasional";
+            if (s.IsAktif) s.Server = url;
+            QuaneTor.App.SQLiteServer.UpdateData(s);
+        }
+    });
+
     public void Dispose()
     {
         server.StopAsync().GetAwaiter().GetResult();
@@ -66,4 +81,51 @@ public sealed class AppFixture : IDisposable
 public sealed class AppCollection : ICollectionFixture<AppFixture>
 {
     public const string Name = "app";
+}
+
+/// <summary>A tiny local server on a free loopback port: each request's URL gives the HTTP status and body.</summary>
+sealed class LocalApi : IDisposable
+{
+    readonly HttpListener listener = new();
+
+    public LocalApi(Func<Uri, (int status, string body)> answer)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Url = $"http://127.0.0.1:{port}/api/";
+        listener.Prefixes.Add(Url);
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                var (status, body) = answer(context.Request.Url!);
+                context.Response.StatusCode = status;
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                if (bytes.Length > 0)
+                    await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+    }
+
+    /// <summary>Answers GET/POST under /api/ with fixed results in the server's envelope.</summary>
+    public LocalApi(Dictionary<string, string> results) : this(url =>
+    {
+        var path = Uri.UnescapeDataString(url.PathAndQuery)["/api/".Length..];
+        return (200, results.TryGetValue(path, out var result)
+            ? JsonSerializer.Serialize(new { code = "200", result })
+            : JsonSerializer.Serialize(new { code = "404", result = "tidak ada: " + path }));
+    })
+    { }
+
+    public string Url { get; }
+
+    public void Dispose() => listener.Close();
 }

@@ -1,6 +1,4 @@
 using System.Collections;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -241,26 +239,8 @@ public sealed class ArtikelTests(AppFixture app)
     [InlineData(500, "", null, "500 - Tidak mendapat respon dari server")]
     public async Task ApiClient_reads_the_envelope_and_the_HTTP_status(int status, string body, string? result, string? error)
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        var serve = Task.Run(async () =>
-        {
-            var context = await listener.GetContextAsync();
-            context.Response.StatusCode = status;
-            var bytes = Encoding.UTF8.GetBytes(body);
-            if (bytes.Length > 0)
-                await context.Response.OutputStream.WriteAsync(bytes);
-            context.Response.Close();
-        });
-
-        var row = Phone.OnUi(() => App.SQLiteServer.LoadAll().Single(s => s.IsAktif));
-        var server = row.Server;
-        Phone.OnUi(() => { row.Server = $"http://127.0.0.1:{port}/api/"; App.SQLiteServer.UpdateData(row); });
+        using var api = new LocalApi(_ => (status, body));
+        app.UseServer(api.Url);
         try
         {
             var call = new ApiClient().PostDataAsync("uji", null);
@@ -268,11 +248,10 @@ public sealed class ArtikelTests(AppFixture app)
                 Assert.Equal(result, await call);
             else
                 Assert.Equal(error, (await Assert.ThrowsAsync<Exception>(() => call)).Message);
-            await serve.WaitAsync(TimeSpan.FromSeconds(5));
         }
         finally
         {
-            Phone.OnUi(() => { row.Server = server; App.SQLiteServer.UpdateData(row); });
+            app.UseServer(app.ApiServerUrl);
         }
     }
 }

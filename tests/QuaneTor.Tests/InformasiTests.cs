@@ -1,7 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Text.Json;
 using Microsoft.Maui.Controls;
 using PhoneHost;
 using QuaneTor.Models;
@@ -150,7 +146,7 @@ public sealed class InformasiTests(AppFixture app)
         }
         finally
         {
-            SetActiveServer(app.ApiServerUrl);
+            app.UseServer(app.ApiServerUrl);
         }
     }
 
@@ -197,7 +193,7 @@ public sealed class InformasiTests(AppFixture app)
     [Fact]
     public async Task Queue_names_are_trimmed_and_called_numbers_are_split()
     {
-        using var server = new LocalApi(new()
+        using var server = new LocalApi(new Dictionary<string, string>
         {
             ["DaftarLoket"] = """[{"kdAntrean":"L01","namaAntrean":" Antrean Poli Anak ","gedung":"Gedung A"},{"kdAntrean":"L02","namaAntrean":"Kasir","gedung":"Gedung B"}]""",
             ["MonitoringAntrian?param=Gedung A"] = """[{"noAntrian":"Poli Anak:B012"},{"noAntrian":"Kasir:K001:lama"}]""",
@@ -222,7 +218,7 @@ public sealed class InformasiTests(AppFixture app)
     [Fact]
     public async Task Bed_rows_are_ordered_by_class_then_room()
     {
-        using var server = new LocalApi(new()
+        using var server = new LocalApi(new Dictionary<string, string>
         {
             ["aplicare/infobed"] = """
                 [{"kodekelas":"VIP","namakelas":"VIP","namaruang":"Anggrek"},
@@ -245,59 +241,10 @@ public sealed class InformasiTests(AppFixture app)
 
     string ServerName() => Phone.OnUi(() => QuaneTor.App.SQLiteServer.ServerName);
 
-    /// <summary>Makes the "Operasional" row point at <paramref name="url"/> (the app's own server table).</summary>
-    void SetActiveServer(string url) => Phone.OnUi(() =>
-    {
-        foreach (var s in QuaneTor.App.SQLiteServer.LoadAll().ToList())
-        {
-            s.IsAktif = s.Nama == "Operasional";
-            if (s.IsAktif) s.Server = url;
-            QuaneTor.App.SQLiteServer.UpdateData(s);
-        }
-    });
-
     async Task WithServer(string url, Func<Task> body)
     {
-        SetActiveServer(url);
+        app.UseServer(url);
         try { await body(); }
-        finally { SetActiveServer(app.ApiServerUrl); }
-    }
-
-    /// <summary>Answers GET/POST under /api/ with fixed results in the server's envelope.</summary>
-    sealed class LocalApi : IDisposable
-    {
-        readonly HttpListener listener = new();
-
-        public LocalApi(Dictionary<string, string> results)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = $"http://127.0.0.1:{port}/api/";
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            _ = Task.Run(async () =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = await listener.GetContextAsync(); }
-                    catch (Exception) { return; }
-                    var path = Uri.UnescapeDataString(context.Request.Url!.PathAndQuery)["/api/".Length..];
-                    var body = results.TryGetValue(path, out var result)
-                        ? JsonSerializer.Serialize(new { code = "200", result })
-                        : JsonSerializer.Serialize(new { code = "404", result = "tidak ada: " + path });
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.ContentType = "application/json";
-                    await context.Response.OutputStream.WriteAsync(bytes);
-                    context.Response.Close();
-                }
-            });
-        }
-
-        public string Url { get; }
-
-        public void Dispose() => listener.Close();
+        finally { app.UseServer(app.ApiServerUrl); }
     }
 }

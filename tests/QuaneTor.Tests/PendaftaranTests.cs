@@ -1,6 +1,4 @@
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using Microsoft.Maui.Controls;
 using PhoneHost;
 using QuaneTor.Models;
@@ -178,37 +176,20 @@ public sealed class PendaftaranTests(AppFixture app)
         P.Select("Poli Gigi", print: false);
         var crashes = P.Crashes.Count;
 
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        _ = Task.Run(async () =>
+        using var api = new LocalApi(url =>
         {
-            while (listener.IsListening)
+            var step = url.Segments.Last();
+            return (200, (step, step == failing) switch
             {
-                var context = await listener.GetContextAsync();
-                var step = context.Request.Url!.AbsolutePath.Split('/').Last();
-                var body = (step, step == failing) switch
-                {
-                    ("Registrasi", true) => """{"code":"200","result":"null"}""",
-                    ("Registrasi", false) => """{"code":"200","result":{"kodeBooking":"RO1"}}""",
-                    ("Email", true) => """{"code":"400","result":"Gagal mengirim email"}""",
-                    ("GenerateURI", true) => """{"code":"400","result":"Gagal membuat tautan"}""",
-                    ("GenerateURI", false) => $$"""{"code":"200","result":"http://127.0.0.1:{{port}}/bukti/RO1"}""",
-                    _ => """{"code":"200","result":"Bukti terkirim"}""",
-                };
-                var bytes = System.Text.Encoding.UTF8.GetBytes(body);
-                await context.Response.OutputStream.WriteAsync(bytes);
-                context.Response.Close();
-            }
+                ("Registrasi", true) => """{"code":"200","result":"null"}""",
+                ("Registrasi", false) => """{"code":"200","result":{"kodeBooking":"RO1"}}""",
+                ("Email", true) => """{"code":"400","result":"Gagal mengirim email"}""",
+                ("GenerateURI", true) => """{"code":"400","result":"Gagal membuat tautan"}""",
+                ("GenerateURI", false) => $$"""{"code":"200","result":"{{url.GetLeftPart(UriPartial.Authority)}}/bukti/RO1"}""",
+                _ => """{"code":"200","result":"Bukti terkirim"}""",
+            });
         });
-
-        var row = P.OnUi(() => App.SQLiteServer.LoadAll().Single(s => s.IsAktif));
-        var server = row.Server;
-        P.OnUi(() => { row.Server = $"http://127.0.0.1:{port}/api/"; App.SQLiteServer.UpdateData(row); });
+        app.UseServer(api.Url);
         try
         {
             P.Tap("Daftar", print: false);
@@ -220,7 +201,7 @@ public sealed class PendaftaranTests(AppFixture app)
         }
         finally
         {
-            P.OnUi(() => { row.Server = server; App.SQLiteServer.UpdateData(row); });
+            app.UseServer(app.ApiServerUrl);
             P.Home(print: false);
         }
     }
